@@ -1,0 +1,576 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Text;
+
+namespace SQLRepServ
+{
+	public class SQLReport
+	{
+		public static DataTable GetFields(string SQLServer, string SQLDatabase, string SQLUser, string SQLPass, string SQLQuery)
+		{
+			// Get a datatable of the fields used by a SQL query
+
+			DataTable OutputTable = null;
+
+			SqlDataReader SQLReader = null;
+
+			SqlConnection SQLConn = new SqlConnection("Server=" + SQLServer + ";Database=" + SQLDatabase + ";Trusted_Connection=False;User ID=" + SQLUser + ";Password=" + SQLPass);
+
+			try
+			{
+				SQLConn.Open();
+				SqlCommand SQLComm = new SqlCommand();
+				SQLComm.Connection = SQLConn;
+
+				SQLComm.CommandText = "set fmtonly on";
+				SQLComm.ExecuteNonQuery();
+
+				SQLComm.CommandText = SQLQuery;
+				SQLReader = SQLComm.ExecuteReader();
+			}
+			catch
+			{
+
+			}
+
+			if (SQLReader != null)
+			{
+				OutputTable = SQLReader.GetSchemaTable();
+				SQLReader.Close();
+			}
+			return OutputTable;
+		}
+
+		public static bool VerifyDatabase(string SQLServer, string SQLDatabase, string SQLUser, string SQLPass)
+		{
+			//verify a database on a given server
+
+			bool isValid = false;
+
+			SqlDataReader SQLReader = null;
+
+			SqlConnection SQLConn = new SqlConnection("Server=" + SQLServer + ";Trusted_Connection=False;User ID=" + SQLUser + ";Password=" + SQLPass);
+
+			try
+			{
+				SQLConn.Open();
+				SqlCommand SQLComm = new SqlCommand();
+				SQLComm.Connection = SQLConn;
+				SQLComm.CommandText = "sp_databases";
+
+				SQLReader = SQLComm.ExecuteReader();
+
+				while (SQLReader.Read())
+				{
+					// Look through the databases, until we find a match
+					if (SQLReader.GetString(0).Trim().ToUpper() == SQLDatabase.Trim().ToUpper())
+					{
+						isValid = true;
+						break;
+					}
+				}
+			}
+			catch
+			{
+				//the server is invalid or inaccessible
+			}
+
+			return isValid;
+		}
+
+		string _SQLQuery = "";
+
+		public SQLReport(string SQLServer, string SQLDatabase, string SQLUser, string SQLPass,
+			string SQLQuery, string SQLUserTest, string SQLPassTest, DataTable SQLParamTable)
+		{
+			//SQL Server user credentials, and optionally SQL user credentials for test connection
+			_SQLServer = SQLServer;
+			_SQLDatabase = SQLDatabase;
+			_SQLUser = SQLUser;
+			_SQLPass = SQLPass;
+			_SQLQuery = SQLQuery;
+			_SQLParamTable = SQLParamTable;
+			_SQLUserTest = SQLUserTest;
+			_SQLPassTest = SQLPassTest;
+		}
+
+		public SQLReport(string SQLServer, string SQLDatabase, string WinUser, string WinPass, string WinDom,
+			string SQLQuery, string SQLUserTest, string SQLPassTest, DataTable SQLParamTable)
+		{
+			//Windows user credentials, and optionally SQL user credentials for test connection
+			_SQLServer = SQLServer;
+			_SQLDatabase = SQLDatabase;
+			_WinUser = WinUser;
+			_WinPass = WinPass;
+			_WinDom = WinDom;
+			_SQLQuery = SQLQuery;
+			_SQLParamTable = SQLParamTable;
+			_SQLUserTest = SQLUserTest;
+			_SQLPassTest = SQLPassTest;
+		}
+
+		string _SQLServer = "";
+
+		string _SQLDatabase = "";
+
+		string _SQLUser = "";
+
+		string _SQLPass = "";
+
+		string _SQLUserTest = "";
+
+		string _SQLPassTest = "";
+
+		string _WinUser = "";
+
+		string _WinPass = "";
+
+		string _WinDom = "";
+
+		DataTable _SQLParamTable = null;
+
+		public string DoReportSyntax(int reporttype, string ReportName, string ReportDescription, string ReportAuthor, DataTable Parameters)
+		{
+			//Validate SQL - test run of sql statement
+			//generate output from a table of SQL parameters
+
+			//output variable
+			string Output;
+
+			//intialize variables
+			int FieldIndex;
+			string[] TemplateBlocks;
+			string codedLine;
+			decimal w, l;
+			int sqloffset;
+			StringBuilder ResultSyntax;
+
+			string ss = "";
+			string cs = "";
+			string padding = "";
+
+			string dsn = "";
+			string dscon = "";
+
+			string templatefile = System.Windows.Forms.Application.ExecutablePath.Substring(0, System.Windows.Forms.Application.ExecutablePath.LastIndexOf("\\")) + "\\Table.template";
+			string templateRaw = "";
+
+			int enditer;
+
+			if (System.IO.File.Exists(templatefile))
+			{
+				switch (reporttype)
+				{
+					case 1:
+						//load the template data from file
+						System.IO.StreamReader templateReader = new System.IO.StreamReader(templatefile, System.Text.Encoding.UTF8);
+						while (templateReader.Peek() >= 0)
+						{
+							templateRaw += templateReader.ReadLine();
+						}
+						templateReader.Close();
+						break;
+					default:
+						templateRaw = "";
+						break;
+				}
+
+				System.Data.IDbConnection SQLConn = null;
+				System.Data.IDbCommand SQLCmd = null;
+				System.Data.IDataReader SQLReader = null;
+
+				System.Windows.Forms.Cursor OldCursor = System.Windows.Forms.Cursor.Current;
+				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
+
+				try
+				{
+					string connectstring;
+					dscon = "Server=" + _SQLServer + ";Database=" + _SQLDatabase + ";Trusted_Connection=False";
+					dsn = dscon;
+					connectstring = dscon + ";User ID=" + _SQLUserTest + ";Password=" + _SQLPassTest;
+
+					SQLConn = new System.Data.SqlClient.SqlConnection(connectstring);
+					SQLConn.Open();
+
+					SQLCmd = new System.Data.SqlClient.SqlCommand();
+					SQLCmd.Connection = SQLConn;
+
+					SQLCmd.CommandText = "set fmtonly on";
+					SQLCmd.ExecuteNonQuery();
+
+					//query the database, using the SQL sent in the Records attribute
+					string ExeQuery = _SQLQuery;
+
+					foreach (DataRow dr in _SQLParamTable.Rows)
+					{
+						// Replace all the parameters in the query with null values
+						ExeQuery = ExeQuery.Replace(dr["ParamName"].ToString(), "NULL");
+					}
+
+					SQLCmd.CommandText = ExeQuery;
+
+					SQLReader = SQLCmd.ExecuteReader(System.Data.CommandBehavior.SchemaOnly);
+
+					TemplateBlocks = templateRaw.Split('|');
+					ResultSyntax = new StringBuilder(templateRaw.Length);
+
+					enditer = 0;
+					foreach (string s in TemplateBlocks)
+					{
+						if (s.Substring(0, 5) == "ifdef")
+						{
+							switch (s.Substring(6))
+							{
+								case "reportname":
+									if (ReportName.Length == 0) enditer++;
+									break;
+								case "description":
+									if (ReportDescription.Length == 0) enditer++;
+									break;
+								case "author":
+									if (ReportAuthor.Length == 0) enditer++;
+									break;
+							}
+
+						}
+						else if (enditer > 0 && s != "endif")
+						{
+							//don't write anything
+
+						}
+						else
+						{
+							//write response body
+							codedLine = s;
+							switch (codedLine)
+							{
+								case "endif":	//remove null return flag
+									enditer--;
+									break;
+								case "reportname":	//ReportName declaration
+									ResultSyntax.Append(ReportName);
+									break;
+								case "description":	//ReportDescription declaration
+									ResultSyntax.Append(ReportDescription);
+									break;
+								case "author":	//ReportAuthor declaration
+									ResultSyntax.Append(ReportAuthor);
+									break;
+								case "recordsdatasetparamrefs":	//RecordsDataSetParamRefs declaration
+									ResultSyntax.Append("<DataSetName>RecordsDataSet</DataSetName>");
+									break;
+								case "datasources":	//DataSources declaration
+									ResultSyntax.Append("<DataSource Name='RecordsDataSource'>" +
+										"<ConnectionProperties>" +
+											"<DataProvider>SQL</DataProvider>" +
+											"<ConnectString>" + dsn + "</ConnectString>" +
+											"<Prompt>Specify a user name and password for the data source</Prompt>" +
+										"</ConnectionProperties>" +
+									"</DataSource>");
+									sqloffset = 0;
+									foreach (DataRow dr in _SQLParamTable.Rows)
+									{
+										if (dr["ValueType"].ToString() == "2")
+										{
+											ResultSyntax.Append("<DataSource Name='RecordsDataSourceParam" + sqloffset.ToString() + "'>" +
+												"<ConnectionProperties>" +
+												"<DataProvider>SQL</DataProvider>" +
+												"<ConnectString>" + dsn + "</ConnectString>" +
+												"<Prompt>Specify a user name and password for the data source</Prompt>" +
+												"</ConnectionProperties>" +
+												"</DataSource>");
+										}
+
+										if (dr["DefType"].ToString() == "2")
+										{
+											ResultSyntax.Append("<DataSource Name='RecordsDataSourceParamDef" + sqloffset.ToString() + "'>" +
+												"<ConnectionProperties>" +
+												"<DataProvider>SQL</DataProvider>" +
+												"<ConnectString>" + dsn + "</ConnectString>" +
+												"<Prompt>Specify a user name and password for the data source</Prompt>" +
+												"</ConnectionProperties>" +
+												"</DataSource>");
+										}
+
+										sqloffset++;
+									}
+									break;
+								case "datasets":	//DataSets declaration
+											//query core records
+									ResultSyntax.Append("<DataSet Name='RecordsDataSet'><Fields>");
+
+									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
+									{
+										ResultSyntax.AppendFormat("<Field Name='{0}'><DataField>{0}</DataField></Field>", SQLReader.GetName(FieldIndex));
+									}
+
+									ResultSyntax.Append("</Fields><Query><DataSourceName>RecordsDataSource</DataSourceName><CommandText>");
+									ResultSyntax.Append(_SQLQuery);
+									ResultSyntax.Append("</CommandText>");
+									if (Parameters != null && Parameters.Rows.Count != 0)
+									{
+										ResultSyntax.Append("<QueryParameters>");
+										foreach (DataRow dr in Parameters.Rows)
+										{
+											//also allow participating report parameters to work with core records!!!
+											ss = dr["ParamName"].ToString();
+											ResultSyntax.AppendFormat("<QueryParameter Name='{0}'><Value>=Parameters!" + ss.Replace("@", "") + ".Value</Value></QueryParameter>", ss);
+										}
+										ResultSyntax.Append("</QueryParameters>");
+									}
+									ResultSyntax.Append("<Timeout>10</Timeout></Query></DataSet>");
+
+									//query SQL parameters defining dataset references
+									int wh = 0;
+									string[] impdsp = null;
+									System.Data.DataTable pdsp = null;
+									sqloffset = 0;
+									foreach (DataRow dr in _SQLParamTable.Rows)
+									{
+										if (dr["ValueType"].ToString() == "2")
+										{
+											wh = 0;
+											ExeQuery = dr["ValueQuery"].ToString();
+
+											//find all parameters in the query
+											impdsp = frmMain.GetParameters(ExeQuery, ref wh);
+											//query the database, using the query sent in the Records attribute
+											for (FieldIndex = 0; FieldIndex < impdsp.Length; FieldIndex++)
+											{
+												ExeQuery = ExeQuery.Replace(impdsp[FieldIndex], "NULL");
+											}
+											pdsp = GetFields(_SQLServer, _SQLDatabase, _SQLUserTest, _SQLPassTest, ExeQuery);
+
+											//append column definitions to the data set
+											ResultSyntax.Append("<DataSet Name='RecordsDataSetParam" + sqloffset.ToString() + "'><Fields>");
+											if (pdsp != null)
+											{
+												foreach (DataRow dr2 in pdsp.Rows)
+												{
+													ss = dr2["ColumnName"].ToString();
+													ResultSyntax.AppendFormat("<Field Name='{0}'><DataField>{0}</DataField></Field>", ss);
+												}
+											}
+											ResultSyntax.Append("</Fields><Query><DataSourceName>RecordsDataSourceParam" + sqloffset.ToString() + "</DataSourceName><CommandText>");
+											ResultSyntax.Append(dr["ValueQuery"].ToString());
+											ResultSyntax.Append("</CommandText>");
+											if (impdsp != null && impdsp.Length != 0)
+											{
+												ResultSyntax.Append("<QueryParameters>");
+												for (FieldIndex = 0; FieldIndex < impdsp.Length; FieldIndex++)
+												{
+													ss = impdsp[FieldIndex];
+													//correctly import pre-multi-select parameters, who still have an @ in their inner name
+													ResultSyntax.AppendFormat("<QueryParameter Name='{0}'><Value>=Parameters!" + ss.Replace("@", "") + ".Value</Value></QueryParameter>", ss);
+												}
+												ResultSyntax.Append("</QueryParameters>");
+											}
+											ResultSyntax.Append("<Timeout>10</Timeout></Query></DataSet>");
+										}
+										sqloffset++;
+									}
+
+									sqloffset = 0;
+									impdsp = null;
+									foreach (DataRow dr in _SQLParamTable.Rows)
+									{
+										if (dr["DefType"].ToString() == "2")
+										{
+											wh = 0;
+											ExeQuery = dr["DefQuery"].ToString();
+
+											//find all parameters in the query
+											impdsp = frmMain.GetParameters(ExeQuery, ref wh);
+											//query the database, using the query sent in the Records attribute
+											for (FieldIndex = 0; FieldIndex < impdsp.Length; FieldIndex++)
+											{
+												ExeQuery = ExeQuery.Replace(impdsp[FieldIndex], "NULL");
+											}
+											pdsp = GetFields(_SQLServer, _SQLDatabase, _SQLUserTest, _SQLPassTest, ExeQuery);
+
+											//append column definitions to the data set
+											ResultSyntax.Append("<DataSet Name='RecordsDataSetParamDef" + sqloffset.ToString() + "'><Fields>");
+											if (pdsp != null)
+											{
+												foreach (DataRow dr2 in pdsp.Rows)
+												{
+													ss = dr2["ColumnName"].ToString();
+													ResultSyntax.AppendFormat("<Field Name='{0}'><DataField>{0}</DataField></Field>", ss);
+												}
+											}
+											ResultSyntax.Append("</Fields><Query><DataSourceName>RecordsDataSourceParamDef" + sqloffset.ToString() + "</DataSourceName><CommandText>");
+											ResultSyntax.Append(dr["DefQuery"].ToString());
+											ResultSyntax.Append("</CommandText>");
+											if (impdsp != null && impdsp.Length != 0)
+											{
+												ResultSyntax.Append("<QueryParameters>");
+												for (FieldIndex = 0; FieldIndex < impdsp.Length; FieldIndex++)
+												{
+													ss = impdsp[FieldIndex];
+													//correctly import pre-multi-select parameters, who still have an @ in their inner name
+													ResultSyntax.AppendFormat("<QueryParameter Name='{0}'><Value>=Parameters!" + ss.Replace("@", "") + ".Value</Value></QueryParameter>", ss);
+												}
+												ResultSyntax.Append("</QueryParameters>");
+											}
+											ResultSyntax.Append("<Timeout>10</Timeout></Query></DataSet>");
+										}
+										sqloffset++;
+									}
+
+									break;
+								case "reportparameters":	//Dynamic ReportParameters declaration
+									if (Parameters == null || Parameters.Rows.Count == 0) break;
+									//build reportparameters block
+									ResultSyntax.Append("<ReportParameters>");
+									foreach (DataRow dr in Parameters.Rows)
+									{
+										ss = dr["ParamName"].ToString().Replace("@", "");
+										string ss1 = "";
+										string ss2 = "";
+										string ss3 = "";
+										string ss4 = "";
+										//attributes
+										ss1 = "<DataType>" + dr["ParamType"].ToString() + "</DataType>";
+										ss2 = "<Prompt>" + dr["ParamPrompt"].ToString() + "</Prompt>";
+
+										//default values
+										if (dr["DefType"].ToString() == "1")
+											ss3 = "<DefaultValue><Values><Value>" + dr["DefNonQueryValue"].ToString() + "</Value></Values></DefaultValue>";
+										if (dr["DefType"].ToString() == "2")
+											ss3 = "<DefaultValue><DataSetReference><DataSetName>" + dr["DefQueryDS"].ToString() + "</DataSetName><ValueField>" + dr["DefQueryValueField"].ToString() + "</ValueField></DataSetReference></DefaultValue>";
+
+										//valid values
+										if (dr["ValueType"].ToString() == "1")
+										{
+											string[] s1 = dr["ValueNonQueryValues"].ToString().Split(',');
+											string[] s2 = dr["ValueNonQueryLabels"].ToString().Split(',');
+
+											for (FieldIndex = 0; FieldIndex < s1.Length; FieldIndex++)
+											{
+												ss4 = ss4 + "<ParameterValue><Value>" + s1[FieldIndex] + "</Value><Label>" + s2[FieldIndex] + "</Label></ParameterValue>";
+											}
+											ss4 = "<ValidValues><ParameterValues>" + ss4 + "</ParameterValues></ValidValues>";
+										}
+
+										if (dr["ValueType"].ToString() == "2")
+										{
+											ss4 = "<ValidValues><DataSetReference><DataSetName>" + dr["ValueQueryDS"].ToString() + "</DataSetName><ValueField>" + dr["ValueQueryValueFields"].ToString() + "</ValueField><LabelField>" + dr["ValueQueryLabelFields"].ToString() + "</LabelField></DataSetReference></ValidValues>";
+										}
+
+										ResultSyntax.AppendFormat("<ReportParameter Name='{0}'>" + ss1 + ss2 + ss3 + ss4 + "</ReportParameter>", ss);
+									}
+									ResultSyntax.Append("</ReportParameters>");
+									break;
+								case "listheaders": //ListHeaders
+									w = new decimal(0.5d);
+									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
+									{
+										ss = SQLReader.GetName(FieldIndex);
+										l = (decimal)ss.Length / 8;
+										if (l < 1) { l = 1; }
+										ResultSyntax.AppendFormat("<Textbox Name='{2}_ListHead'><Top>.3 in</Top><Left>{0} in</Left><Width>{1} in</Width><Height>.2 in</Height><Value>{2}</Value><Style><TextAlign>Left</TextAlign><FontWeight>Bold</FontWeight></Style></Textbox>", w, l, ss);
+										w = w + l;
+									}
+									break;
+								case "listvalues": //ListValues
+									w = new decimal(0.5d);
+									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
+									{
+										ss = SQLReader.GetName(FieldIndex);
+										l = (decimal)ss.Length / 8;
+										if (l < 1) { l = 1; }
+										ResultSyntax.AppendFormat("<Textbox Name='{2}'><Top>.1 in</Top><Left>{0} in</Left><Width>{1} in</Width><Height>.25 in</Height><Value>=Fields!{2}.Value</Value><Style><TextAlign>Left</TextAlign></Style></Textbox>", w, l, ss);
+										w = w + l;
+									}
+									break;
+								case "tableheaders": //TableHeaders
+									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
+									{
+										ss = SQLReader.GetName(FieldIndex);
+										ResultSyntax.AppendFormat("<TableCell><ReportItems><Textbox Name='{0}_TabHeader'><Value>{0}</Value><Style><TextAlign>Left</TextAlign><BorderStyle><Default>Solid</Default></BorderStyle><FontWeight>Bold</FontWeight></Style></Textbox></ReportItems></TableCell>", ss);
+									}
+									break;
+								case "tablecolumns": //TableColumns
+									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
+									{
+										ss = SQLReader.GetName(FieldIndex);
+										l = (decimal)ss.Length / 8;
+										if (l < 1) { l = 1; }
+										ResultSyntax.AppendFormat("<TableColumn><Width>{0} in</Width></TableColumn>", l);
+									}
+									break;
+								case "tablevalues": //TableValues
+									cs = "false";
+									padding = "";
+									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
+									{
+										ss = SQLReader.GetName(FieldIndex);
+										System.Type t = SQLReader.GetFieldType(FieldIndex);
+										switch (t.ToString())
+										{
+											case "System.String":
+												cs = "true";
+												padding = "<PaddingLeft>2 pt</PaddingLeft>";
+												break;
+											case "System.Int16":
+											case "System.Int32":
+											case "System.Single":
+											case "System.Double":
+											case "System.Decimal":
+												cs = "false";
+												padding = "<PaddingRight>2 pt</PaddingRight>";
+												break;
+											default:
+												cs = "false";
+												padding = "<PaddingLeft>2 pt</PaddingLeft>";
+												break;
+										}
+										ResultSyntax.AppendFormat("<TableCell><ReportItems><Textbox Name='{0}'><Value>=Fields!{0}.Value</Value><CanGrow>{1}</CanGrow><Style><TextAlign>Left</TextAlign><BorderStyle><Default>Solid</Default></BorderStyle>{2}</Style></Textbox></ReportItems></TableCell>", ss, cs, padding);
+									}
+									break;
+								default:
+									ResultSyntax.Append(codedLine);
+									break;
+							}
+						}
+					}
+				}
+				catch (System.Data.SqlClient.SqlException ex)
+				{
+					System.Windows.Forms.MessageBox.Show(ex.Message, "SQL Error");
+					return "";
+				}
+				catch (Exception exc)
+				{
+					System.Windows.Forms.MessageBox.Show(exc.Message, "Error");
+					return "";
+				}
+				finally
+				{
+					if (SQLConn != null)
+					{
+						SQLConn.Close();
+						SQLConn.Dispose();
+						if (SQLCmd != null)
+						{
+							SQLCmd.Dispose();
+							if (SQLReader != null)
+							{
+								SQLReader.Close();
+							}
+						}
+					}
+					System.Windows.Forms.Cursor.Current = OldCursor;
+				}
+
+				Output = ResultSyntax.ToString();
+			}
+			else
+			{
+				Output = "";
+			}
+			return Output;
+		}
+	}
+}
