@@ -583,9 +583,6 @@ namespace SQLRepServ
 			this.dgSQLParameters.Name = "dgSQLParameters";
 			this.dgSQLParameters.Size = new System.Drawing.Size(260, 100);
 			this.dgSQLParameters.TabIndex = 18;
-			this.dgSQLParameters.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
-																										 this.dataGridTableStyle2,
-																										 this.dataGridTableStyle1});
 			this.dgSQLParameters.CurrentCellChanged += new System.EventHandler(this.dgSQLParameters_CurrentCellChanged);
 			this.dgSQLParameters.Enter += new System.EventHandler(this.dgSQLParameters_Enter);
 			// 
@@ -658,6 +655,9 @@ namespace SQLRepServ
 			this.dataGridTableStyle1.HeaderForeColor = System.Drawing.SystemColors.ControlText;
 			this.dataGridTableStyle1.MappingName = "_SQLParameters";
 			this.dataGridTableStyle1.RowHeadersVisible = false;
+			this.dgSQLParameters.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
+																										 this.dataGridTableStyle2,
+																										 this.dataGridTableStyle1});
 			// 
 			// dataGridTextBoxColumn0
 			// 
