@@ -153,7 +153,7 @@ namespace SQLRepServ
 			string dsn = "";
 			string dscon = "";
 
-			string templatefile = System.Windows.Forms.Application.ExecutablePath.Substring(0, System.Windows.Forms.Application.ExecutablePath.LastIndexOf("\\")) + "\\Table.template";
+			string templatefile = System.Windows.Forms.Application.ExecutablePath.Substring(0, System.Windows.Forms.Application.ExecutablePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)) + "\\Table.template";
 			string templateRaw = "";
 
 			int enditer;

@@ -1477,8 +1477,10 @@ namespace SQLRepServ
 		{
 			if(ParamTable.Rows.Count != 0)
 			{
-				this.dgSQLParameters.Select(this.dgSQLParameters.CurrentCell.RowNumber);
-				this.dgSQLParameters.CurrentCell=new DataGridCell(this.dgSQLParameters.CurrentCell.RowNumber, 0);
+				// the current row of the binding, which a rebound grid has not taken yet
+				int iRow = this.dgSQLParameters.BindingContext[this.oDataView].Position;
+				this.dgSQLParameters.Select(iRow);
+				this.dgSQLParameters.CurrentCell=new DataGridCell(iRow, 0);
 			}
 		}
 
@@ -1538,7 +1540,9 @@ namespace SQLRepServ
 				{
 					hasChanged = true;
 					btnVSEdit.Enabled = false;
+					this.dgSQLParameters.DataSource = null;
 					ParamTable.Rows.RemoveAt(oCr.Position);	
+					this.dgSQLParameters.DataSource = this.oDataView;
 					this.dgSQLParameters_CurrentCellChanged(this.dgSQLParameters, EventArgs.Empty);	
 				}
 				else
@@ -1615,7 +1619,12 @@ namespace SQLRepServ
 			}
 
 			if(!Edit)
+			{
+				// Mono's grid loses track of rows added or removed while it is bound: change them unbound
+				this.dgSQLParameters.DataSource = null;
 				ParamTable.Rows.Add(oNewRow);
+				this.dgSQLParameters.DataSource = this.oDataView;
+			}
 
 			this.dgSQLParameters_CurrentCellChanged(this.dgSQLParameters, EventArgs.Empty);	
 			hasChanged = true;
@@ -1910,9 +1919,9 @@ namespace SQLRepServ
 			{
 				this.Cursor = Cursors.WaitCursor;
 
-				string RDLFileName = this.txtRDLFile.Text.Substring(this.txtRDLFile.Text.LastIndexOf(@"\")+1);
-				string RDLDir = this.txtRDLFile.Text.Substring(0, this.txtRDLFile.Text.LastIndexOf(@"\")+1);
-				string TempDir = System.Environment.GetEnvironmentVariable("TEMP") + @"\";
+				string RDLFileName = this.txtRDLFile.Text.Substring(this.txtRDLFile.Text.LastIndexOf(System.IO.Path.DirectorySeparatorChar)+1);
+				string RDLDir = this.txtRDLFile.Text.Substring(0, this.txtRDLFile.Text.LastIndexOf(System.IO.Path.DirectorySeparatorChar)+1);
+				string TempDir = System.IO.Path.GetTempPath();
 			
 				RDLFileName = RDLFileName.Substring(0, RDLFileName.LastIndexOf("."));
 				System.IO.File.Copy(RDLDir+RDLFileName+".rdl",TempDir+RDLFileName+".rdl",true);
