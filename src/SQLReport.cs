@@ -245,8 +245,8 @@ namespace SQLRepServ
 							codedLine = s;
 							switch (codedLine)
 							{
-								case "endif":	//remove null return flag
-									enditer--;
+								case "endif":	//remove null return flag, where the ifdef set one
+									if (enditer > 0) enditer--;
 									break;
 								case "reportname":	//ReportName declaration
 									ResultSyntax.Append(ReportName);

@@ -18,7 +18,7 @@ namespace SQLRepServ.Tests
 	{
 		public const string SqlUser = "sa", SqlPassword = "Demo-Pass1", Database = "SALES";
 		public const string ReportUser = "report", ReportPassword = "Report-Pass1";
-		public const string Query = "SELECT Name, Country, Balance FROM Customers WHERE Country = @Country AND Balance > @MinBalance";
+		public const string Query = "SELECT * FROM Customers WHERE Country = @Country AND Balance > @MinBalance";
 
 		public static T Get<T>(Control parent, string name) where T : Control
 		{
