@@ -37,7 +37,6 @@ namespace ReportServerStandIn
 			}
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add(prefix);
-			listener.AuthenticationSchemes = AuthenticationSchemes.Basic;
 			listener.Start();
 			Console.WriteLine("Report server stand-in on " + prefix);
 			while (true)
@@ -60,8 +59,9 @@ namespace ReportServerStandIn
 
 		static void Answer(HttpListenerContext context)
 		{
-			HttpListenerBasicIdentity identity = context.User == null ? null : context.User.Identity as HttpListenerBasicIdentity;
-			if (identity == null || identity.Name != user || identity.Password != password)
+			// Basic credentials are checked here: Mono's listener loses requests after answering its own challenges
+			string credentials = context.Request.Headers["Authorization"];
+			if (credentials == null || credentials != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password)))
 			{
 				context.Response.StatusCode = 401;
 				context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"reportserver\"");
