@@ -139,6 +139,11 @@ namespace SQLRepServ.Tests
 				Ui.Get<TextBox>(form, "txtSQLQuery").Text = Ui.Query;
 				Ui.AddParameter(form, "Country");
 				Ui.AddParameter(form, "Minimum");
+				// editing the query clears the parameters
+				Ui.Get<TextBox>(form, "txtSQLQuery").Text = Ui.Query + " ";
+				Assert.Equal(0, Ui.Parameters(form).Rows.Count);
+				Ui.AddParameter(form, "Country");
+				Ui.AddParameter(form, "Minimum");
 				DataGrid grid = Ui.Get<DataGrid>(form, "dgSQLParameters");
 
 				grid.CurrentRowIndex = 0;
