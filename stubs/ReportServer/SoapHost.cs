@@ -61,7 +61,7 @@ namespace ReportServerStandIn
 		{
 			// Basic credentials are checked here: Mono's listener loses requests after answering its own challenges
 			string credentials = context.Request.Headers["Authorization"];
-			if (credentials == null || credentials != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password)))
+			if (credentials != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password)))
 			{
 				context.Response.StatusCode = 401;
 				context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"reportserver\"");

@@ -153,15 +153,17 @@ namespace SqlServerStandIn
 				byte[] data = response.ToArray();
 				response.SetLength(0);
 				byte packetId = 1;
-				for (int offset = 0; offset < data.Length || offset == 0; offset += PacketSize - 8)
+				int offset = 0;
+				do
 				{
 					int length = Math.Min(PacketSize - 8, data.Length - offset);
 					bool last = offset + length >= data.Length;
 					byte[] header = { 0x04, (byte)(last ? 1 : 0), (byte)((length + 8) >> 8), (byte)(length + 8), (byte)(spid >> 8), (byte)spid, packetId++, 0 };
 					stream.Write(header, 0, 8);
 					stream.Write(data, offset, length);
-					if (last) break;
+					offset += length;
 				}
+				while (offset < data.Length);
 			}
 
 			void PreLogin()
