@@ -49,6 +49,8 @@ namespace SQLRepServ.Tests
 			using (form = Ui.Start())
 				foreach (string field in fields)
 					Assert.Equal(field + "-value", Ui.Get<TextBox>(form, field).Text);
+			// the tests after this one start from the first start's defaults again
+			Registry.LocalMachine.DeleteSubKeyTree(Key, false);
 		}
 
 		[Fact]
