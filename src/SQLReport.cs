@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Security;
 using System.Text;
 
 namespace SQLRepServ
@@ -15,7 +16,7 @@ namespace SQLRepServ
 
 			SqlDataReader SQLReader = null;
 
-			SqlConnection SQLConn = new SqlConnection("Server=" + SQLServer + ";Database=" + SQLDatabase + ";Trusted_Connection=False;User ID=" + SQLUser + ";Password=" + SQLPass);
+			SqlConnection SQLConn = new SqlConnection(new SqlConnectionStringBuilder { DataSource = SQLServer, InitialCatalog = SQLDatabase, IntegratedSecurity = false, UserID = SQLUser, Password = SQLPass }.ConnectionString);
 
 			try
 			{
@@ -39,6 +40,7 @@ namespace SQLRepServ
 				OutputTable = SQLReader.GetSchemaTable();
 				SQLReader.Close();
 			}
+			SQLConn.Close();
 			return OutputTable;
 		}
 
@@ -50,7 +52,7 @@ namespace SQLRepServ
 
 			SqlDataReader SQLReader = null;
 
-			SqlConnection SQLConn = new SqlConnection("Server=" + SQLServer + ";Trusted_Connection=False;User ID=" + SQLUser + ";Password=" + SQLPass);
+			SqlConnection SQLConn = new SqlConnection(new SqlConnectionStringBuilder { DataSource = SQLServer, IntegratedSecurity = false, UserID = SQLUser, Password = SQLPass }.ConnectionString);
 
 			try
 			{
@@ -76,6 +78,7 @@ namespace SQLRepServ
 				//the server is invalid or inaccessible
 			}
 
+			SQLConn.Close();
 			return isValid;
 		}
 
@@ -188,7 +191,7 @@ namespace SQLRepServ
 					string connectstring;
 					dscon = "Server=" + _SQLServer + ";Database=" + _SQLDatabase + ";Trusted_Connection=False";
 					dsn = dscon;
-					connectstring = dscon + ";User ID=" + _SQLUserTest + ";Password=" + _SQLPassTest;
+					connectstring = new SqlConnectionStringBuilder(dscon) { UserID = _SQLUserTest, Password = _SQLPassTest }.ConnectionString;
 
 					SQLConn = new System.Data.SqlClient.SqlConnection(connectstring);
 					SQLConn.Open();
@@ -218,7 +221,7 @@ namespace SQLRepServ
 					enditer = 0;
 					foreach (string s in TemplateBlocks)
 					{
-						if (s.Substring(0, 5) == "ifdef")
+						if (s.StartsWith("ifdef "))
 						{
 							switch (s.Substring(6))
 							{
@@ -249,13 +252,13 @@ namespace SQLRepServ
 									if (enditer > 0) enditer--;
 									break;
 								case "reportname":	//ReportName declaration
-									ResultSyntax.Append(ReportName);
+									ResultSyntax.Append(SecurityElement.Escape(ReportName));
 									break;
 								case "description":	//ReportDescription declaration
-									ResultSyntax.Append(ReportDescription);
+									ResultSyntax.Append(SecurityElement.Escape(ReportDescription));
 									break;
 								case "author":	//ReportAuthor declaration
-									ResultSyntax.Append(ReportAuthor);
+									ResultSyntax.Append(SecurityElement.Escape(ReportAuthor));
 									break;
 								case "recordsdatasetparamrefs":	//RecordsDataSetParamRefs declaration
 									ResultSyntax.Append("<DataSetName>RecordsDataSet</DataSetName>");
@@ -306,7 +309,7 @@ namespace SQLRepServ
 									}
 
 									ResultSyntax.Append("</Fields><Query><DataSourceName>RecordsDataSource</DataSourceName><CommandText>");
-									ResultSyntax.Append(_SQLQuery);
+									ResultSyntax.Append(SecurityElement.Escape(_SQLQuery));
 									ResultSyntax.Append("</CommandText>");
 									if (Parameters != null && Parameters.Rows.Count != 0)
 									{
@@ -353,7 +356,7 @@ namespace SQLRepServ
 												}
 											}
 											ResultSyntax.Append("</Fields><Query><DataSourceName>RecordsDataSourceParam" + sqloffset.ToString() + "</DataSourceName><CommandText>");
-											ResultSyntax.Append(dr["ValueQuery"].ToString());
+											ResultSyntax.Append(SecurityElement.Escape(dr["ValueQuery"].ToString()));
 											ResultSyntax.Append("</CommandText>");
 											if (impdsp != null && impdsp.Length != 0)
 											{
@@ -400,7 +403,7 @@ namespace SQLRepServ
 												}
 											}
 											ResultSyntax.Append("</Fields><Query><DataSourceName>RecordsDataSourceParamDef" + sqloffset.ToString() + "</DataSourceName><CommandText>");
-											ResultSyntax.Append(dr["DefQuery"].ToString());
+											ResultSyntax.Append(SecurityElement.Escape(dr["DefQuery"].ToString()));
 											ResultSyntax.Append("</CommandText>");
 											if (impdsp != null && impdsp.Length != 0)
 											{
@@ -432,11 +435,11 @@ namespace SQLRepServ
 										string ss4 = "";
 										//attributes
 										ss1 = "<DataType>" + dr["ParamType"].ToString() + "</DataType>";
-										ss2 = "<Prompt>" + dr["ParamPrompt"].ToString() + "</Prompt>";
+										ss2 = "<Prompt>" + SecurityElement.Escape(dr["ParamPrompt"].ToString()) + "</Prompt>";
 
 										//default values
 										if (dr["DefType"].ToString() == "1")
-											ss3 = "<DefaultValue><Values><Value>" + dr["DefNonQueryValue"].ToString() + "</Value></Values></DefaultValue>";
+											ss3 = "<DefaultValue><Values><Value>" + SecurityElement.Escape(dr["DefNonQueryValue"].ToString()) + "</Value></Values></DefaultValue>";
 										if (dr["DefType"].ToString() == "2")
 											ss3 = "<DefaultValue><DataSetReference><DataSetName>" + dr["DefQueryDS"].ToString() + "</DataSetName><ValueField>" + dr["DefQueryValueField"].ToString() + "</ValueField></DataSetReference></DefaultValue>";
 
@@ -448,7 +451,7 @@ namespace SQLRepServ
 
 											for (FieldIndex = 0; FieldIndex < s1.Length; FieldIndex++)
 											{
-												ss4 = ss4 + "<ParameterValue><Value>" + s1[FieldIndex] + "</Value><Label>" + s2[FieldIndex] + "</Label></ParameterValue>";
+												ss4 = ss4 + "<ParameterValue><Value>" + SecurityElement.Escape(s1[FieldIndex]) + "</Value><Label>" + SecurityElement.Escape(s2[FieldIndex]) + "</Label></ParameterValue>";
 											}
 											ss4 = "<ValidValues><ParameterValues>" + ss4 + "</ParameterValues></ValidValues>";
 										}

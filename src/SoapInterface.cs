@@ -70,6 +70,7 @@ namespace SQLRepServ
 				// Download the service description
 				Stream stream = response.GetResponseStream();
 				ServiceDescription sd = ServiceDescription.Read(stream);
+				response.Close();
 			
 				ServiceDescriptionImporter sdi = new ServiceDescriptionImporter();
 				//write to file to resolve imports

@@ -1330,7 +1330,11 @@ namespace SQLRepServ
 
 						this.Cursor = Cursors.Default;
 				
-						MessageBox.Show(RDLFileName + " file has been created and published !");	
+						if(success)
+							MessageBox.Show(RDLFileName + " file has been created and published !");	
+						else
+							MessageBox.Show("The report has been published, but its data source credentials could not be stored !", "Error", 
+								MessageBoxButtons.OK, MessageBoxIcon.Error);	
 					}
 					else
 						MessageBox.Show("The report could not be published !", "Error", 
@@ -1695,6 +1699,8 @@ namespace SQLRepServ
 
 								if(fParameters.bOK)
 									AddParameter(fParameters, ref ParamCount, false);
+
+								fParameters.Dispose();
 							}
 							else
 								MessageBox.Show("All query parameters have already been defined !", "Error", 

@@ -700,9 +700,9 @@ namespace SQLRepServ
 
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			bOK = true;
 			if (this.txtParamPrompt.Text.Trim() != "")
 			{
+				bOK = true;
 				this.Close();
 			}
 			else

@@ -71,6 +71,34 @@ namespace SQLRepServ.Tests
 		}
 
 		[Fact]
+		public void CreateRdlWritesQueriesAndTextsAsXmlTextAndHasNoTemplateForAList()
+		{
+			string file = NewRdlFile(), query = "SELECT Name FROM Customers WHERE Balance < @MinBalance", values = "SELECT Balance FROM Customers WHERE Name <> 'A & B'";
+			using (frmMain form = Ui.StartConnected())
+			{
+				Ui.Get<TextBox>(form, "txtSQLQuery").Text = query;
+				Ui.AddParameter(form, "Min & max", dialog =>
+				{
+					dialog.rbValQuery.Checked = true;
+					dialog.txtParamSQL.Text = values;
+					Ui.Leave(dialog.txtParamSQL, dialog.txtParamPrompt);
+				});
+				Ui.Get<TextBox>(form, "txtReportName").Text = "Names";
+				Ui.Get<TextBox>(form, "txtReportDescription").Text = "Sales & returns";
+				Assert.Empty(Ui.Click(form, "btnGenerateRDL", Ui.ChooseFile(file)));
+				XmlDocument rdl = new XmlDocument();
+				rdl.Load(file);
+				Assert.Equal(new[] { query, values }, Select(rdl, "//r:CommandText"));
+				Assert.Equal(new[] { "Min & max" }, Select(rdl, "//r:ReportParameter/r:Prompt"));
+				Assert.Equal(new[] { "Sales & returns" }, Select(rdl, "/r:Report/r:Description"));
+
+				// the List report type (its button is disabled) reads no template
+				Ui.Get<RadioButton>(form, "rbList").Checked = true;
+				Assert.Equal(new[] { "The Table.template file could not be located in the execution folder !" }, Ui.Click(form, "btnGenerateRDL", Ui.ChooseFile(NewRdlFile())));
+			}
+		}
+
+		[Fact]
 		public void CreateRdlRefusesABlankReportNameOrDescription()
 		{
 			using (frmMain form = Ui.StartConnected())
