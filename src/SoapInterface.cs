@@ -51,14 +51,14 @@ namespace SQLRepServ
 		/// </summary>
 		private object proxyInstance=null;
 
-		public SoapInterface(string ReportRerverWSDLPath, string user, string pass, string domain)
+		public SoapInterface(string ReportServerWSDLPath, string user, string pass, string domain)
 		{
 			ass=null;
 			proxyInstance=null;
-			wsdlFilename=System.Windows.Forms.Application.StartupPath + "\\" + GetMd5Sum(ReportRerverWSDLPath) + "_desc.wsdl";
+			wsdlFilename=System.Windows.Forms.Application.StartupPath + "\\" + GetMd5Sum(ReportServerWSDLPath) + "_desc.wsdl";
 			//Download the WSDL document and create the proxy instance, can do this only once
             HttpWebRequest request = null;
-            request = (HttpWebRequest) HttpWebRequest.Create(ReportRerverWSDLPath);
+            request = (HttpWebRequest) HttpWebRequest.Create(ReportServerWSDLPath);
             // The same credential authenticates the WSDL download and is later assigned to the
             // proxy, so web method calls use the same identity.
             NetworkCredential nc = new NetworkCredential(user, pass, domain);
@@ -132,7 +132,7 @@ namespace SQLRepServ
 				CompilerResults cr = icc.CompileAssemblyFromSource(cp, CompilationString);
 				ass = cr.CompiledAssembly;
 				//Copy the temporary dll to a name derived from the WSDL path
-				RenameTempAssembly(cr.PathToAssembly, ReportRerverWSDLPath);
+				RenameTempAssembly(cr.PathToAssembly, ReportServerWSDLPath);
 				//Create an instance of the assembly using our helper function
 				String className = "ReportingService";
 				proxyInstance = CreateInstance(className, ass);
@@ -142,7 +142,7 @@ namespace SQLRepServ
 				// Strips the WSDL query to get the service endpoint. For example,
 				// "…/ReportService.asmx?WSDL" becomes "…/ReportService.asmx". Replace is
 				// case-sensitive, so a lowercase "?wsdl" would remain.
-				myProp.SetValue(proxyInstance, ReportRerverWSDLPath.Replace("?WSDL", ""), BindingFlags.SetField | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static, null, null, null);
+				myProp.SetValue(proxyInstance, ReportServerWSDLPath.Replace("?WSDL", ""), BindingFlags.SetField | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static, null, null, null);
 				myProp = proxyInstance.GetType().GetProperty("Credentials");
 				myProp.SetValue(proxyInstance, nc, BindingFlags.SetField | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static, null, null, null);
 
