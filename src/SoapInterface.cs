@@ -196,14 +196,14 @@ namespace SQLRepServ
 				ds.Read(definition, 0, (int)ds.Length);
 				ds.Close();
 
-				ArrayList warnings=new ArrayList(4);
-				warnings.Add(reportname);
-				warnings.Add("/"+projname);
-				warnings.Add(true);
-				warnings.Add(definition);
-				warnings.Add(null);
+				ArrayList al=new ArrayList(4);
+				al.Add(reportname);
+				al.Add("/"+projname);
+				al.Add(true);
+				al.Add(definition);
+				al.Add(null);
 			
-				if(InvokeCall("CreateReport", (object []) warnings.ToArray(typeof(object))))
+				if(InvokeCall("CreateReport", (object []) al.ToArray(typeof(object))))
 				{
 					return true;
 				}
@@ -245,34 +245,34 @@ namespace SQLRepServ
 						// Each data source's "Item" field holds the object whose fields are
 						// changed. Because it is modified in place, the ds array passed below
 						// carries the new values.
-						FieldInfo tmpinfo1=ds[i].GetType().GetField("Item");
-                        Object tmpinfo2 = tmpinfo1.GetValue(ds[i]);
+						FieldInfo itemInfo=ds[i].GetType().GetField("Item");
+                        Object item = itemInfo.GetValue(ds[i]);
 
 						if(!winintegrated)
 						{
-                            FieldInfo tmpinfo3 = tmpinfo2.GetType().GetField("UserName");
-                            tmpinfo3.SetValue(tmpinfo2, user);
-                            tmpinfo3 = tmpinfo2.GetType().GetField("Password");
-                            tmpinfo3.SetValue(tmpinfo2, pass);
-                            tmpinfo3 = tmpinfo2.GetType().GetField("WindowsCredentials");
-                            tmpinfo3.SetValue(tmpinfo2, (object)false);
-                            tmpinfo3 = tmpinfo2.GetType().GetField("CredentialRetrieval");
+                            FieldInfo tmpinfo = item.GetType().GetField("UserName");
+                            tmpinfo.SetValue(item, user);
+                            tmpinfo = item.GetType().GetField("Password");
+                            tmpinfo.SetValue(item, pass);
+                            tmpinfo = item.GetType().GetField("WindowsCredentials");
+                            tmpinfo.SetValue(item, (object)false);
+                            tmpinfo = item.GetType().GetField("CredentialRetrieval");
                             // "Store" must be a member of the generated CredentialRetrievalEnum,
                             // which is why the enum type is taken from ass.
-                            tmpinfo3.SetValue(tmpinfo2, Enum.Parse(ass.GetType("SQLRepServ.DynamicProxy.CredentialRetrievalEnum"), "Store"));
+                            tmpinfo.SetValue(item, Enum.Parse(ass.GetType("SQLRepServ.DynamicProxy.CredentialRetrievalEnum"), "Store"));
 						}
 						else
 						{
-                            FieldInfo tmpinfo3 = tmpinfo2.GetType().GetField("UserName");
+                            FieldInfo tmpinfo = item.GetType().GetField("UserName");
                             // Integrated mode stores a qualified name; for example, domain "CORP"
                             // and user "svc" give "CORP\svc".
-                            tmpinfo3.SetValue(tmpinfo2, domain + "\\" + user);
-                            tmpinfo3 = tmpinfo2.GetType().GetField("Password");
-                            tmpinfo3.SetValue(tmpinfo2, pass);
-                            tmpinfo3 = tmpinfo2.GetType().GetField("WindowsCredentials");
-                            tmpinfo3.SetValue(tmpinfo2, (object)true);
-                            tmpinfo3 = tmpinfo2.GetType().GetField("CredentialRetrieval");
-                            tmpinfo3.SetValue(tmpinfo2, Enum.Parse(ass.GetType("SQLRepServ.DynamicProxy.CredentialRetrievalEnum"), "Store"));
+                            tmpinfo.SetValue(item, domain + "\\" + user);
+                            tmpinfo = item.GetType().GetField("Password");
+                            tmpinfo.SetValue(item, pass);
+                            tmpinfo = item.GetType().GetField("WindowsCredentials");
+                            tmpinfo.SetValue(item, (object)true);
+                            tmpinfo = item.GetType().GetField("CredentialRetrieval");
+                            tmpinfo.SetValue(item, Enum.Parse(ass.GetType("SQLRepServ.DynamicProxy.CredentialRetrievalEnum"), "Store"));
 						}
 
 						al=new ArrayList(2);
