@@ -57,8 +57,7 @@ namespace SQLRepServ
 			proxyInstance=null;
 			wsdlFilename=System.Windows.Forms.Application.StartupPath + "\\" + GetMd5Sum(ReportServerWSDLPath) + "_desc.wsdl";
 			//Download the WSDL document and create the proxy instance, can do this only once
-            HttpWebRequest request = null;
-            request = (HttpWebRequest) HttpWebRequest.Create(ReportServerWSDLPath);
+            HttpWebRequest request = (HttpWebRequest) HttpWebRequest.Create(ReportServerWSDLPath);
             // The same credential authenticates the WSDL download and is later assigned to the
             // proxy, so web method calls use the same identity.
             NetworkCredential nc = new NetworkCredential(user, pass, domain);
@@ -235,7 +234,7 @@ namespace SQLRepServ
 				al.Add("/"+projname+"/"+reportname);
 
 				//Get the data sources
-				Object [] ds = (Object []) InvokeCall2("GetReportDataSources", (Object []) al.ToArray(typeof(Object)));
+				Object [] ds = InvokeCall2("GetReportDataSources", (Object []) al.ToArray(typeof(Object)));
 
 				if(ds!=null)
 				{
@@ -255,7 +254,7 @@ namespace SQLRepServ
                             tmpinfo = item.GetType().GetField("Password");
                             tmpinfo.SetValue(item, pass);
                             tmpinfo = item.GetType().GetField("WindowsCredentials");
-                            tmpinfo.SetValue(item, (object)false);
+                            tmpinfo.SetValue(item, false);
                             tmpinfo = item.GetType().GetField("CredentialRetrieval");
                             // "Store" must be a member of the generated CredentialRetrievalEnum,
                             // which is why the enum type is taken from ass.
@@ -270,7 +269,7 @@ namespace SQLRepServ
                             tmpinfo = item.GetType().GetField("Password");
                             tmpinfo.SetValue(item, pass);
                             tmpinfo = item.GetType().GetField("WindowsCredentials");
-                            tmpinfo.SetValue(item, (object)true);
+                            tmpinfo.SetValue(item, true);
                             tmpinfo = item.GetType().GetField("CredentialRetrieval");
                             tmpinfo.SetValue(item, Enum.Parse(ass.GetType("SQLRepServ.DynamicProxy.CredentialRetrievalEnum"), "Store"));
 						}
@@ -318,7 +317,7 @@ namespace SQLRepServ
 				al.Add(false);
 
 				//Get project names
-				Object [] plist = (Object [])InvokeCall2("ListChildren", (Object [])al.ToArray(typeof(Object)));
+				Object [] plist = InvokeCall2("ListChildren", (Object [])al.ToArray(typeof(Object)));
 
 				if(plist!=null)
 				{
