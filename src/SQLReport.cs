@@ -145,12 +145,12 @@ namespace SQLRepServ
 			int FieldIndex;
 			string[] TemplateBlocks;
 			string codedLine;
-			decimal w, l;
+			decimal left, width;
 			int sqloffset;
 			StringBuilder ResultSyntax;
 
 			string ss = "";
-			string cs = "";
+			string canGrow = "";
 			string padding = "";
 
 			string dsn = "";
@@ -326,8 +326,8 @@ namespace SQLRepServ
 
 									//query SQL parameters defining dataset references
 									int wh = 0;
-									string[] impdsp = null;
-									System.Data.DataTable pdsp = null;
+									string[] queryParams = null;
+									System.Data.DataTable queryFields = null;
 									sqloffset = 0;
 									foreach (DataRow dr in _SQLParamTable.Rows)
 									{
@@ -337,19 +337,19 @@ namespace SQLRepServ
 											ExeQuery = dr["ValueQuery"].ToString();
 
 											//find all parameters in the query
-											impdsp = frmMain.GetParameters(ExeQuery, ref wh);
+											queryParams = frmMain.GetParameters(ExeQuery, ref wh);
 											//query the database, using the query sent in the Records attribute
-											for (FieldIndex = 0; FieldIndex < impdsp.Length; FieldIndex++)
+											for (FieldIndex = 0; FieldIndex < queryParams.Length; FieldIndex++)
 											{
-												ExeQuery = ExeQuery.Replace(impdsp[FieldIndex], "NULL");
+												ExeQuery = ExeQuery.Replace(queryParams[FieldIndex], "NULL");
 											}
-											pdsp = GetFields(_SQLServer, _SQLDatabase, _SQLUserTest, _SQLPassTest, ExeQuery);
+											queryFields = GetFields(_SQLServer, _SQLDatabase, _SQLUserTest, _SQLPassTest, ExeQuery);
 
 											//append column definitions to the data set
 											ResultSyntax.Append("<DataSet Name='RecordsDataSetParam" + sqloffset.ToString() + "'><Fields>");
-											if (pdsp != null)
+											if (queryFields != null)
 											{
-												foreach (DataRow dr2 in pdsp.Rows)
+												foreach (DataRow dr2 in queryFields.Rows)
 												{
 													ss = dr2["ColumnName"].ToString();
 													ResultSyntax.AppendFormat("<Field Name='{0}'><DataField>{0}</DataField></Field>", ss);
@@ -358,12 +358,12 @@ namespace SQLRepServ
 											ResultSyntax.Append("</Fields><Query><DataSourceName>RecordsDataSourceParam" + sqloffset.ToString() + "</DataSourceName><CommandText>");
 											ResultSyntax.Append(SecurityElement.Escape(dr["ValueQuery"].ToString()));
 											ResultSyntax.Append("</CommandText>");
-											if (impdsp != null && impdsp.Length != 0)
+											if (queryParams != null && queryParams.Length != 0)
 											{
 												ResultSyntax.Append("<QueryParameters>");
-												for (FieldIndex = 0; FieldIndex < impdsp.Length; FieldIndex++)
+												for (FieldIndex = 0; FieldIndex < queryParams.Length; FieldIndex++)
 												{
-													ss = impdsp[FieldIndex];
+													ss = queryParams[FieldIndex];
 													//correctly import pre-multi-select parameters, who still have an @ in their inner name
 													ResultSyntax.AppendFormat("<QueryParameter Name='{0}'><Value>=Parameters!" + ss.Replace("@", "") + ".Value</Value></QueryParameter>", ss);
 												}
@@ -375,7 +375,7 @@ namespace SQLRepServ
 									}
 
 									sqloffset = 0;
-									impdsp = null;
+									queryParams = null;
 									foreach (DataRow dr in _SQLParamTable.Rows)
 									{
 										if (dr["DefType"].ToString() == "2")
@@ -384,19 +384,19 @@ namespace SQLRepServ
 											ExeQuery = dr["DefQuery"].ToString();
 
 											//find all parameters in the query
-											impdsp = frmMain.GetParameters(ExeQuery, ref wh);
+											queryParams = frmMain.GetParameters(ExeQuery, ref wh);
 											//query the database, using the query sent in the Records attribute
-											for (FieldIndex = 0; FieldIndex < impdsp.Length; FieldIndex++)
+											for (FieldIndex = 0; FieldIndex < queryParams.Length; FieldIndex++)
 											{
-												ExeQuery = ExeQuery.Replace(impdsp[FieldIndex], "NULL");
+												ExeQuery = ExeQuery.Replace(queryParams[FieldIndex], "NULL");
 											}
-											pdsp = GetFields(_SQLServer, _SQLDatabase, _SQLUserTest, _SQLPassTest, ExeQuery);
+											queryFields = GetFields(_SQLServer, _SQLDatabase, _SQLUserTest, _SQLPassTest, ExeQuery);
 
 											//append column definitions to the data set
 											ResultSyntax.Append("<DataSet Name='RecordsDataSetParamDef" + sqloffset.ToString() + "'><Fields>");
-											if (pdsp != null)
+											if (queryFields != null)
 											{
-												foreach (DataRow dr2 in pdsp.Rows)
+												foreach (DataRow dr2 in queryFields.Rows)
 												{
 													ss = dr2["ColumnName"].ToString();
 													ResultSyntax.AppendFormat("<Field Name='{0}'><DataField>{0}</DataField></Field>", ss);
@@ -405,12 +405,12 @@ namespace SQLRepServ
 											ResultSyntax.Append("</Fields><Query><DataSourceName>RecordsDataSourceParamDef" + sqloffset.ToString() + "</DataSourceName><CommandText>");
 											ResultSyntax.Append(SecurityElement.Escape(dr["DefQuery"].ToString()));
 											ResultSyntax.Append("</CommandText>");
-											if (impdsp != null && impdsp.Length != 0)
+											if (queryParams != null && queryParams.Length != 0)
 											{
 												ResultSyntax.Append("<QueryParameters>");
-												for (FieldIndex = 0; FieldIndex < impdsp.Length; FieldIndex++)
+												for (FieldIndex = 0; FieldIndex < queryParams.Length; FieldIndex++)
 												{
-													ss = impdsp[FieldIndex];
+													ss = queryParams[FieldIndex];
 													//correctly import pre-multi-select parameters, who still have an @ in their inner name
 													ResultSyntax.AppendFormat("<QueryParameter Name='{0}'><Value>=Parameters!" + ss.Replace("@", "") + ".Value</Value></QueryParameter>", ss);
 												}
@@ -429,62 +429,62 @@ namespace SQLRepServ
 									foreach (DataRow dr in Parameters.Rows)
 									{
 										ss = dr["ParamName"].ToString().Replace("@", "");
-										string ss1 = "";
-										string ss2 = "";
-										string ss3 = "";
-										string ss4 = "";
+										string dataType = "";
+										string prompt = "";
+										string defaultValue = "";
+										string validValues = "";
 										//attributes
-										ss1 = "<DataType>" + dr["ParamType"].ToString() + "</DataType>";
-										ss2 = "<Prompt>" + SecurityElement.Escape(dr["ParamPrompt"].ToString()) + "</Prompt>";
+										dataType = "<DataType>" + dr["ParamType"].ToString() + "</DataType>";
+										prompt = "<Prompt>" + SecurityElement.Escape(dr["ParamPrompt"].ToString()) + "</Prompt>";
 
 										//default values
 										if (dr["DefType"].ToString() == "1")
-											ss3 = "<DefaultValue><Values><Value>" + SecurityElement.Escape(dr["DefNonQueryValue"].ToString()) + "</Value></Values></DefaultValue>";
+											defaultValue = "<DefaultValue><Values><Value>" + SecurityElement.Escape(dr["DefNonQueryValue"].ToString()) + "</Value></Values></DefaultValue>";
 										if (dr["DefType"].ToString() == "2")
-											ss3 = "<DefaultValue><DataSetReference><DataSetName>" + dr["DefQueryDS"].ToString() + "</DataSetName><ValueField>" + dr["DefQueryValueField"].ToString() + "</ValueField></DataSetReference></DefaultValue>";
+											defaultValue = "<DefaultValue><DataSetReference><DataSetName>" + dr["DefQueryDS"].ToString() + "</DataSetName><ValueField>" + dr["DefQueryValueField"].ToString() + "</ValueField></DataSetReference></DefaultValue>";
 
 										//valid values
 										if (dr["ValueType"].ToString() == "1")
 										{
-											string[] s1 = dr["ValueNonQueryValues"].ToString().Split(',');
-											string[] s2 = dr["ValueNonQueryLabels"].ToString().Split(',');
+											string[] values = dr["ValueNonQueryValues"].ToString().Split(',');
+											string[] labels = dr["ValueNonQueryLabels"].ToString().Split(',');
 
-											for (FieldIndex = 0; FieldIndex < s1.Length; FieldIndex++)
+											for (FieldIndex = 0; FieldIndex < values.Length; FieldIndex++)
 											{
-												ss4 = ss4 + "<ParameterValue><Value>" + SecurityElement.Escape(s1[FieldIndex]) + "</Value><Label>" + SecurityElement.Escape(s2[FieldIndex]) + "</Label></ParameterValue>";
+												validValues = validValues + "<ParameterValue><Value>" + SecurityElement.Escape(values[FieldIndex]) + "</Value><Label>" + SecurityElement.Escape(labels[FieldIndex]) + "</Label></ParameterValue>";
 											}
-											ss4 = "<ValidValues><ParameterValues>" + ss4 + "</ParameterValues></ValidValues>";
+											validValues = "<ValidValues><ParameterValues>" + validValues + "</ParameterValues></ValidValues>";
 										}
 
 										if (dr["ValueType"].ToString() == "2")
 										{
-											ss4 = "<ValidValues><DataSetReference><DataSetName>" + dr["ValueQueryDS"].ToString() + "</DataSetName><ValueField>" + dr["ValueQueryValueFields"].ToString() + "</ValueField><LabelField>" + dr["ValueQueryLabelFields"].ToString() + "</LabelField></DataSetReference></ValidValues>";
+											validValues = "<ValidValues><DataSetReference><DataSetName>" + dr["ValueQueryDS"].ToString() + "</DataSetName><ValueField>" + dr["ValueQueryValueFields"].ToString() + "</ValueField><LabelField>" + dr["ValueQueryLabelFields"].ToString() + "</LabelField></DataSetReference></ValidValues>";
 										}
 
-										ResultSyntax.AppendFormat("<ReportParameter Name='{0}'>" + ss1 + ss2 + ss3 + ss4 + "</ReportParameter>", ss);
+										ResultSyntax.AppendFormat("<ReportParameter Name='{0}'>" + dataType + prompt + defaultValue + validValues + "</ReportParameter>", ss);
 									}
 									ResultSyntax.Append("</ReportParameters>");
 									break;
 								case "listheaders": //ListHeaders
-									w = new decimal(0.5d);
+									left = new decimal(0.5d);
 									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
 									{
 										ss = SQLReader.GetName(FieldIndex);
-										l = (decimal)ss.Length / 8;
-										if (l < 1) { l = 1; }
-										ResultSyntax.AppendFormat("<Textbox Name='{2}_ListHead'><Top>.3 in</Top><Left>{0} in</Left><Width>{1} in</Width><Height>.2 in</Height><Value>{2}</Value><Style><TextAlign>Left</TextAlign><FontWeight>Bold</FontWeight></Style></Textbox>", w, l, ss);
-										w = w + l;
+										width = (decimal)ss.Length / 8;
+										if (width < 1) { width = 1; }
+										ResultSyntax.AppendFormat("<Textbox Name='{2}_ListHead'><Top>.3 in</Top><Left>{0} in</Left><Width>{1} in</Width><Height>.2 in</Height><Value>{2}</Value><Style><TextAlign>Left</TextAlign><FontWeight>Bold</FontWeight></Style></Textbox>", left, width, ss);
+										left = left + width;
 									}
 									break;
 								case "listvalues": //ListValues
-									w = new decimal(0.5d);
+									left = new decimal(0.5d);
 									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
 									{
 										ss = SQLReader.GetName(FieldIndex);
-										l = (decimal)ss.Length / 8;
-										if (l < 1) { l = 1; }
-										ResultSyntax.AppendFormat("<Textbox Name='{2}'><Top>.1 in</Top><Left>{0} in</Left><Width>{1} in</Width><Height>.25 in</Height><Value>=Fields!{2}.Value</Value><Style><TextAlign>Left</TextAlign></Style></Textbox>", w, l, ss);
-										w = w + l;
+										width = (decimal)ss.Length / 8;
+										if (width < 1) { width = 1; }
+										ResultSyntax.AppendFormat("<Textbox Name='{2}'><Top>.1 in</Top><Left>{0} in</Left><Width>{1} in</Width><Height>.25 in</Height><Value>=Fields!{2}.Value</Value><Style><TextAlign>Left</TextAlign></Style></Textbox>", left, width, ss);
+										left = left + width;
 									}
 									break;
 								case "tableheaders": //TableHeaders
@@ -498,13 +498,13 @@ namespace SQLRepServ
 									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
 									{
 										ss = SQLReader.GetName(FieldIndex);
-										l = (decimal)ss.Length / 8;
-										if (l < 1) { l = 1; }
-										ResultSyntax.AppendFormat("<TableColumn><Width>{0} in</Width></TableColumn>", l);
+										width = (decimal)ss.Length / 8;
+										if (width < 1) { width = 1; }
+										ResultSyntax.AppendFormat("<TableColumn><Width>{0} in</Width></TableColumn>", width);
 									}
 									break;
 								case "tablevalues": //TableValues
-									cs = "false";
+									canGrow = "false";
 									padding = "";
 									for (FieldIndex = 0; FieldIndex < SQLReader.FieldCount; FieldIndex++)
 									{
@@ -513,7 +513,7 @@ namespace SQLRepServ
 										switch (t.ToString())
 										{
 											case "System.String":
-												cs = "true";
+												canGrow = "true";
 												padding = "<PaddingLeft>2 pt</PaddingLeft>";
 												break;
 											case "System.Int16":
@@ -521,15 +521,15 @@ namespace SQLRepServ
 											case "System.Single":
 											case "System.Double":
 											case "System.Decimal":
-												cs = "false";
+												canGrow = "false";
 												padding = "<PaddingRight>2 pt</PaddingRight>";
 												break;
 											default:
-												cs = "false";
+												canGrow = "false";
 												padding = "<PaddingLeft>2 pt</PaddingLeft>";
 												break;
 										}
-										ResultSyntax.AppendFormat("<TableCell><ReportItems><Textbox Name='{0}'><Value>=Fields!{0}.Value</Value><CanGrow>{1}</CanGrow><Style><TextAlign>Left</TextAlign><BorderStyle><Default>Solid</Default></BorderStyle>{2}</Style></Textbox></ReportItems></TableCell>", ss, cs, padding);
+										ResultSyntax.AppendFormat("<TableCell><ReportItems><Textbox Name='{0}'><Value>=Fields!{0}.Value</Value><CanGrow>{1}</CanGrow><Style><TextAlign>Left</TextAlign><BorderStyle><Default>Solid</Default></BorderStyle>{2}</Style></Textbox></ReportItems></TableCell>", ss, canGrow, padding);
 									}
 									break;
 								default:
