@@ -144,7 +144,6 @@ namespace SQLRepServ
 			//intialize variables
 			int FieldIndex;
 			string[] TemplateBlocks;
-			string codedLine;
 			decimal left, width;
 			int sqloffset;
 			StringBuilder ResultSyntax;
@@ -154,7 +153,6 @@ namespace SQLRepServ
 			string padding = "";
 
 			string dsn = "";
-			string dscon = "";
 
 			string templatefile = System.Windows.Forms.Application.ExecutablePath.Substring(0, System.Windows.Forms.Application.ExecutablePath.LastIndexOf(System.IO.Path.DirectorySeparatorChar)) + "\\Table.template";
 			string templateRaw = "";
@@ -189,9 +187,8 @@ namespace SQLRepServ
 				try
 				{
 					string connectstring;
-					dscon = "Server=" + _SQLServer + ";Database=" + _SQLDatabase + ";Trusted_Connection=False";
-					dsn = dscon;
-					connectstring = new SqlConnectionStringBuilder(dscon) { UserID = _SQLUserTest, Password = _SQLPassTest }.ConnectionString;
+					dsn = "Server=" + _SQLServer + ";Database=" + _SQLDatabase + ";Trusted_Connection=False";
+					connectstring = new SqlConnectionStringBuilder(dsn) { UserID = _SQLUserTest, Password = _SQLPassTest }.ConnectionString;
 
 					SQLConn = new System.Data.SqlClient.SqlConnection(connectstring);
 					SQLConn.Open();
@@ -245,8 +242,7 @@ namespace SQLRepServ
 						else
 						{
 							//write response body
-							codedLine = s;
-							switch (codedLine)
+							switch (s)
 							{
 								case "endif":	//remove null return flag, where the ifdef set one
 									if (enditer > 0) enditer--;
@@ -533,7 +529,7 @@ namespace SQLRepServ
 									}
 									break;
 								default:
-									ResultSyntax.Append(codedLine);
+									ResultSyntax.Append(s);
 									break;
 							}
 						}
