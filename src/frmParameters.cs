@@ -121,8 +121,8 @@ namespace SQLRepServ
 					for (i=0; i<drow["ValueNonQueryValues"].ToString().Split(sepValues, StringSplitOptions.None).Length; i++)
 					{
 						DataRow row1 = ParamValues.NewRow();
-						row1["ParamLabel"] = drow["ValueNonQueryLabels"].ToString().Split(sepValues, StringSplitOptions.None)[i].ToString();
-						row1["ParamValue"] = drow["ValueNonQueryValues"].ToString().Split(sepValues, StringSplitOptions.None)[i].ToString();
+						row1["ParamLabel"] = drow["ValueNonQueryLabels"].ToString().Split(sepValues, StringSplitOptions.None)[i];
+						row1["ParamValue"] = drow["ValueNonQueryValues"].ToString().Split(sepValues, StringSplitOptions.None)[i];
 						ParamValues.Rows.Add(row1);
 					}
 					this.rbValNonQuery.Checked = true;
