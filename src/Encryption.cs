@@ -18,9 +18,9 @@ namespace SQLRepServ
 
 		private SymmetricAlgorithm CryptoService;
 
-		public Encryption(SymmProvEnum NetSelected)
+		public Encryption(SymmProvEnum Provider)
 		{
-			CryptoService = SymmetricAlgorithm.Create(NetSelected.ToString());
+			CryptoService = SymmetricAlgorithm.Create(Provider.ToString());
 		}
 
 		public string Encrypting(string Source, string Key)
